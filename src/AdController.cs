@@ -1,7 +1,6 @@
 using System;
 
 using GameAnalyticsSDK;
-using resources;
 using UnityEngine;
 
 /// <summary>

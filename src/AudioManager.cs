@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Profiling;
 
 /// <summary>
 /// Persistent singleton for music, sound effects, the scratch loop and the vibration flag.

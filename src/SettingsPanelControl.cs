@@ -203,11 +203,11 @@ public class SettingsPanelControl : MonoBehaviour
         {
             return;
         }
-        // The sound button passes sound:true to PlayButtonSFX; every other button uses the
+        // The sound button passes soundButton:true to PlayButtonSFX; every other button uses the
         // default.
         if (AudioManager.Instance && action == "Sound")
         {
-            AudioManager.Instance.PlayButtonSFX(sound:true);
+            AudioManager.Instance.PlayButtonSFX(soundButton:true);
         }
         else if(AudioManager.Instance)
         {

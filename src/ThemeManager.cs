@@ -109,7 +109,7 @@ public class ThemeManager : MonoBehaviour
     /// </summary>
     public void CheckForUnlockItems()
     {
-        int playersGold = 25252525;
+        int playersGold = PlayerPrefs.GetInt("Coin");
         for (int i = 0; i < BallPrice.Length; i++)
         {
             if (playersGold >= BallPrice[i] && PlayerPrefs.GetInt("BallSetNumber" + i.ToString()) == 0 && BallPrice[i] != 0)
