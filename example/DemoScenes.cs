@@ -75,37 +75,7 @@ public static class DemoScenes
     static void Gdpr(Transform parent)
     {
         var g = Root("GDPRCanvas").gameObject.AddComponent<GDPRConsentManager>();
-        var t = g.transform;
-        GameObject Window(string name, string text)
-        {
-            var w = Ui.Panel(name, t, false);
-            Ui.Text(name + "Text", w.transform, text, 0, 300);
-            return w;
-        }
-        g.consentWindow = Window("ConsentWindow", "We use your data to show personalised ads and measure the game.");
-        Ui.Button("GiveConsentButton", g.consentWindow.transform, g.OnGiveConsentButtonPressed, 0, -100);
-        Ui.Button("ManageDataButton", g.consentWindow.transform, g.OnManageDataSettingsButtonPressed, 0, -300);
-        g.consentManageDataWindow = Window("ConsentManageDataWindow", "Choose what our partners may do with your data.");
-        Ui.ButtonWith<bool>("ConsentSettingsButton", g.consentManageDataWindow.transform, g.OpenConsentSettingsButtonPressed, false, 0, -100);
-        Ui.Button("AcceptAllButton", g.consentManageDataWindow.transform, g.OnGiveConsentButtonPressed, 0, -300);
-        var sw = g.consentSettingWindow = Window("ConsentSettingWindow", "Analytics and ads consent");
-        Sprite on = Ui.Sprite("ToggleOn"), off = Ui.Sprite("ToggleOff");
-        foreach (var (name, pref) in new[] { ("AnalyticsToggle", "toggleanalytics"), ("AdsToggle", "toggleads") })
-        {
-            var b = Ui.Button(name, sw.transform, null);
-            var tb = b.gameObject.AddComponent<ToggleButton>();
-            tb.btnToggle = b; tb.prefName = pref; tb.imgToggleOn = on; tb.imgToggleOff = off;
-            b.gameObject.AddComponent<StateText>().show = () => name + (tb.isToggleOn ? " on" : " off");
-        }
-        Ui.Button("ConsentAcceptButton", sw.transform, g.OnConsentSettingAcceptButtonPressed, 0, -300);
-        g.consentSettingBackButton = Ui.Button("ConsentBackButton", sw.transform, g.OnConsentSettingsBackButtonPressed, -420, 860);
-        g.consentSettingCloseButton = Ui.Button("ConsentCloseButton", sw.transform, g.OnConsentSettingCloseButtonPressed, 420, 860);
-        g.consentAlertWindow = Window("ConsentAlertWindow", "Without consent the ads you see are not personalised.");
-        Ui.ButtonWith<bool>("AlertFixButton", g.consentAlertWindow.transform, g.FixConsentStatusButtonPressed, false, 0, -100);
-        Ui.Button("AlertContinueButton", g.consentAlertWindow.transform, g.OnConsentFixSettingsDeclined, 0, -300);
-        g.fixConsentAlertWindow = Window("FixConsentAlertWindow", "Ads are limited: consent was declined.");
-        Ui.ButtonWith<bool>("FixConsentButton", g.fixConsentAlertWindow.transform, g.FixConsentStatusButtonPressed, false, 0, -100);
-        Ui.Button("FixDismissButton", g.fixConsentAlertWindow.transform, g.DisablefixConsentAlertWindow, 0, -300);
+        GameScenes.ConsentWindows(g);
         Ui.Button("ResetConsentButton", parent, g.ResetConsent, 0, -800);
     }
 

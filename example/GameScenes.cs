@@ -20,6 +20,46 @@ public static class GameScenes
             EngineHost.RegisterScene("Level" + n, () => LevelScenes.Build(level));
         }
     }
+
+    // The GDPR consent windows of GDPRConsentManager, in the home scene and the consent sample scene.
+    public static void ConsentWindows(GDPRConsentManager g)
+    {
+        var t = g.transform;
+        GameObject Window(string name, string text)
+        {
+            var w = Ui.Panel(name, t, false);
+            Ui.Text("Message", w.transform, text, 0, 300);
+            return w;
+        }
+        g.consentWindow = Window("ConsentWindow", "We use your data to show personalised ads and measure the game.");
+        Ui.Button("GiveConsentButton", g.consentWindow.transform, g.OnGiveConsentButtonPressed, 0, -100);
+        Ui.Button("ManageDataButton", g.consentWindow.transform, g.OnManageDataSettingsButtonPressed, 0, -300);
+        g.consentManageDataWindow = Window("ConsentManageDataWindow", "Choose what our partners may do with your data.");
+        Ui.ButtonWith<bool>("ConsentSettingsButton", g.consentManageDataWindow.transform, g.OpenConsentSettingsButtonPressed, false, 0, -100);
+        Ui.Button("AcceptAllButton", g.consentManageDataWindow.transform, g.OnGiveConsentButtonPressed, 0, -300);
+        var url = Ui.Button("PrivacyPolicyButton", g.consentManageDataWindow.transform, null, 0, -500);
+        Ui.Text("PrivacyPolicyUrl", url.transform, "https://www.example.com/privacy");
+        url.gameObject.AddComponent<URLButton>();
+        var sw = g.consentSettingWindow = Window("ConsentSettingWindow", "Analytics and ads consent");
+        var on = Ui.Sprite("ToggleOn");
+        var off = Ui.Sprite("ToggleOff");
+        foreach (var (name, pref) in new[] { ("AnalyticsToggle", "toggleanalytics"), ("AdsToggle", "toggleads") })
+        {
+            var b = Ui.Button(name, sw.transform, null, 0, name == "AdsToggle" ? -100 : 100);
+            var tb = b.gameObject.AddComponent<ToggleButton>();
+            tb.btnToggle = b; tb.prefName = pref; tb.imgToggleOn = on; tb.imgToggleOff = off;
+            b.gameObject.AddComponent<StateText>().show = () => name + (tb.isToggleOn ? " on" : " off");
+        }
+        Ui.Button("ConsentAcceptButton", sw.transform, g.OnConsentSettingAcceptButtonPressed, 0, -300);
+        g.consentSettingBackButton = Ui.Button("ConsentBackButton", sw.transform, g.OnConsentSettingsBackButtonPressed, -420, 860);
+        g.consentSettingCloseButton = Ui.Button("ConsentCloseButton", sw.transform, g.OnConsentSettingCloseButtonPressed, 420, 860);
+        g.consentAlertWindow = Window("ConsentAlertWindow", "Without consent the ads you see are not personalised.");
+        Ui.ButtonWith<bool>("AlertFixButton", g.consentAlertWindow.transform, g.FixConsentStatusButtonPressed, false, 0, -100);
+        Ui.Button("AlertContinueButton", g.consentAlertWindow.transform, g.OnConsentFixSettingsDeclined, 0, -300);
+        g.fixConsentAlertWindow = Window("FixConsentAlertWindow", "Ads are limited: consent was declined.");
+        Ui.ButtonWith<bool>("FixConsentButton", g.fixConsentAlertWindow.transform, g.FixConsentStatusButtonPressed, false, 0, -100);
+        Ui.Button("FixDismissButton", g.fixConsentAlertWindow.transform, g.DisablefixConsentAlertWindow, 0, -300);
+    }
 }
 
 // The home scene: persistent managers, cameras, the home glass, the UI root with every panel, the GDPR windows.
@@ -472,40 +512,7 @@ class Home
 
     void Gdpr(GDPRConsentManager g)
     {
-        var t = g.transform;
-        GameObject Window(string name, string text)
-        {
-            var w = Ui.Panel(name, t, false);
-            Ui.Text("Message", w.transform, text, 0, 300);
-            return w;
-        }
-        g.consentWindow = Window("ConsentWindow", "We use your data to show personalised ads and measure the game.");
-        Ui.Button("GiveConsentButton", g.consentWindow.transform, g.OnGiveConsentButtonPressed, 0, -100);
-        Ui.Button("ManageDataButton", g.consentWindow.transform, g.OnManageDataSettingsButtonPressed, 0, -300);
-        g.consentManageDataWindow = Window("ConsentManageDataWindow", "Choose what our partners may do with your data.");
-        Ui.ButtonWith<bool>("ConsentSettingsButton", g.consentManageDataWindow.transform, g.OpenConsentSettingsButtonPressed, false, 0, -100);
-        Ui.Button("AcceptAllButton", g.consentManageDataWindow.transform, g.OnGiveConsentButtonPressed, 0, -300);
-        var url = Ui.Button("PrivacyPolicyButton", g.consentManageDataWindow.transform, null, 0, -500);
-        Ui.Text("PrivacyPolicyUrl", url.transform, "https://www.example.com/privacy");
-        url.gameObject.AddComponent<URLButton>();
-        var sw = g.consentSettingWindow = Window("ConsentSettingWindow", "Analytics and ads consent");
-        var on = Ui.Sprite("ToggleOn");
-        var off = Ui.Sprite("ToggleOff");
-        foreach (var (name, pref) in new[] { ("AnalyticsToggle", "toggleanalytics"), ("AdsToggle", "toggleads") })
-        {
-            var b = Ui.Button(name, sw.transform, null, 0, name == "AdsToggle" ? -100 : 100);
-            var tb = b.gameObject.AddComponent<ToggleButton>();
-            tb.btnToggle = b; tb.prefName = pref; tb.imgToggleOn = on; tb.imgToggleOff = off;
-        }
-        Ui.Button("ConsentAcceptButton", sw.transform, g.OnConsentSettingAcceptButtonPressed, 0, -300);
-        g.consentSettingBackButton = Ui.Button("ConsentBackButton", sw.transform, g.OnConsentSettingsBackButtonPressed, -420, 860);
-        g.consentSettingCloseButton = Ui.Button("ConsentCloseButton", sw.transform, g.OnConsentSettingCloseButtonPressed, 420, 860);
-        g.consentAlertWindow = Window("ConsentAlertWindow", "Without consent the ads you see are not personalised.");
-        Ui.ButtonWith<bool>("AlertFixButton", g.consentAlertWindow.transform, g.FixConsentStatusButtonPressed, false, 0, -100);
-        Ui.Button("AlertContinueButton", g.consentAlertWindow.transform, g.OnConsentFixSettingsDeclined, 0, -300);
-        g.fixConsentAlertWindow = Window("FixConsentAlertWindow", "Ads are limited: consent was declined.");
-        Ui.ButtonWith<bool>("FixConsentButton", g.fixConsentAlertWindow.transform, g.FixConsentStatusButtonPressed, false, 0, -100);
-        Ui.Button("FixDismissButton", g.fixConsentAlertWindow.transform, g.DisablefixConsentAlertWindow, 0, -300);
+        GameScenes.ConsentWindows(g);
         var st = settings.transform;
         Ui.ButtonWith<bool>("PrivacyButton", st, g.OpenConsentSettingsButtonPressed, true, -250, -450);
         Ui.Button("ResetConsentButton", st, g.ResetConsent, 250, -450);
