@@ -207,7 +207,8 @@ class Home
         h.NoAdsButton = Ui.Button("NoAdsButton", t, h.OnNoAdsButtonPressed, -420, 700);
         var badge = Ui.Toggle("VIPButton", t, vip, true, 420, 700);
         h.VIPBadge = badge.GetComponent<Image>();
-        Add<VIPBadgeAnimation>(badge.gameObject).VIPBadge = badge.gameObject;
+        var icon = Ui.Image("VIPBadgeIcon", badge.transform).gameObject;
+        Add<VIPBadgeAnimation>(icon).VIPBadge = icon;
         h.StorePanel = store; h.SettingPanel = settings; h.shopPanel = shop; h.IAPLoadingPanel = spinner;
         h.Coin = coin; h.ConfettiParticle = confetti; h.FortuneWheelPanel = wheel;
     }
