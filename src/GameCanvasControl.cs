@@ -62,7 +62,11 @@ public class GameCanvasControl : MonoBehaviour
         if (startScene)
             ShowHomePanel();
         else
+        {
             ShowGamePlayPanel();
+            if (SDKManager.Instance)
+                SDKManager.Instance.levelSratEvent(scene.buildIndex);
+        }
     }
 
     public void Show_iOS_Native_Dialouge(string title, string message, string button, bool hasTwoButtons)
@@ -81,8 +85,6 @@ public class GameCanvasControl : MonoBehaviour
             level = 1;
             PlayerPrefs.SetInt("CurrentLevel", level);
         }
-        if (SDKManager.Instance)
-            SDKManager.Instance.levelSratEvent(level);
         SceneManager.LoadScene(level);
     }
 
