@@ -9,10 +9,6 @@ public class URLButton : MonoBehaviour
 	private void Awake ()
 	{
 		thisButton = GetComponent<Button> ();
-	}
-
-	private void OnEnable ()
-	{
 		// Opens the trimmed text of the first child's Text as a URL, and does nothing without that
 		// child or component.
 		this.thisButton.onClick.AddListener (delegate {

@@ -78,12 +78,17 @@ public class ServicesTests
         EngineHost.RunFrames(2);
         GamePlayPanelControl.Instance.SkipTheLevel();
         EngineHost.RunSeconds(1);
+        Assert.True(EngineHost.Click("NextButton"));
+        EngineHost.RunSeconds(1);
         EngineHost.Pause(true);
         EngineHost.Pause(false);
         foreach (var line in new[] { "FB.ActivateApp", "NewProgressionEvent Start:Level:1", "level_start Level 1",
             "NewProgressionEvent Fail:Level:1", "level_fail Level 1", "NewDesignEvent Level 1 Skipped", "level_skip Level 1",
             "NewProgressionEvent Complete:Level:1", "level_complete Level 1", "[iap] store initialised with 6 products" })
             Assert.True(Logged(line), line);
+        Assert.Equal(2, Count("Start:Level:1"));
+        Assert.Equal(2, Count("level_start Level 1"));
+        Assert.Equal(1, Count("level_start Level 2"));
         Assert.Equal(2, Count("Tenjin(TENJIN_GOOGLE_API_KEY) Connect"));
         Assert.False(Logged("Transaction") || Logged("[error]"));
     }
@@ -115,6 +120,7 @@ public class ServicesTests
     public void SmallPartsInTheDemoScene()
     {
         StartDemo("consent");
+        MoPubAndroid.GdprApplies = true;
         foreach (var b in new[] { "BurstParticlesButton", "BurstParticlesButton", "StartParticlesButton", "MoveParticlesButton", "URLButton" })
             Assert.True(EngineHost.Click(b), b);
         EngineHost.Frame();
@@ -124,6 +130,10 @@ public class ServicesTests
         EngineHost.Frame();
         Assert.Contains("particles 20 stopped, image at (540.0, 960.0)", EngineHost.ScreenText());
         Assert.Equal("[url] https://www.example.com/more-games", EngineHost.Log.Find(l => l.StartsWith("[url]")));
+        EngineHost.RunSeconds(1.2f);
+        foreach (var b in new[] { "ManageDataButton", "PrivacyPolicyButton", "ConsentSettingsButton", "ConsentBackButton", "PrivacyPolicyButton" })
+            Assert.True(EngineHost.Click(b), b);
+        Assert.Equal(2, Count("[url] https://www.example.com/privacy"));
     }
 
     [Fact]
