@@ -50,7 +50,7 @@ public class LevelObjectTests
     {
         PlayTests.Play(3);
         var bar = At("IntervalBar");
-        while (bar.eulerAngles.z == 0)
+        for (int frame = 0; frame < 100 && bar.eulerAngles.z == 0; frame++)
             EngineHost.Frame();
         EngineHost.RunSeconds(0.6f);
         Assert.Equal(90, bar.eulerAngles.z, 0.01);

@@ -99,7 +99,7 @@ public class PlayTests
     [Fact]
     public void LevelCompletePaysNewStarsAndOpensTheNextLevel()
     {
-        StartGame();
+        StartGame("{\"int_ad_delay\": 10}");
         EngineHost.RunSeconds(1.2f);
         Finish(1, 2);
         EngineHost.Click("SkipStarButton");
@@ -123,6 +123,12 @@ public class PlayTests
         EngineHost.RunSeconds(1);
         Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
         Assert.Contains("GamePlayPanel", EngineHost.ScreenText());
+        Assert.False(Logged("ShowInterstitialAd"));
+        EngineHost.RunSeconds(2);
+        Finish(2, 1);
+        EngineHost.Click("NextButton");
+        EngineHost.RunSeconds(1);
+        Assert.Equal(1, Count("ShowInterstitialAd"));
     }
 
     [Fact]

@@ -20,11 +20,11 @@ public static class Tenjin
 
 public class BaseTenjin
 {
-	public string ApiKey { get; private set; }
+	readonly string apiKey;
 
-	internal BaseTenjin(string apiKey) { ApiKey = apiKey; }
+	internal BaseTenjin(string apiKey) { this.apiKey = apiKey; }
 
-	void Log(string text) { EngineHost.Print("[analytics] Tenjin(" + ApiKey + ") " + text); }
+	void Log(string text) { EngineHost.Print("[analytics] Tenjin(" + apiKey + ") " + text); }
 
 	public void OptIn() { Log("OptIn"); }
 	public void OptOut() { Log("OptOut"); }

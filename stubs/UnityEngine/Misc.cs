@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float deltaTime => inFixed ? fixedDeltaTime : dt;
         public static float unscaledDeltaTime => udt;
         public static float time => (float)now;
-        public static float unscaledTime => (float)unscaledNow;
         public static float fixedDeltaTime { get; set; } = EngineHost.FrameSeconds;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
@@ -119,7 +118,6 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) => props[name] = value;
         public Texture GetTexture(string name) => props.TryGetValue(name, out var v) ? v as Texture : null;
         public void SetColor(string name, Color value) { if (name == "_Color") color = value; else props[name] = value; }
-        public Color GetColor(string name) => name == "_Color" ? color : props.TryGetValue(name, out var v) && v is Color c ? c : default;
     }
 
     public static class GL
@@ -186,7 +184,6 @@ namespace UnityEngine
     public sealed class LineRenderer : Renderer
     {
         [SerializeField] Vector3[] positions = new Vector3[0];
-        public float startWidth = 1f, endWidth = 1f;
         public int positionCount { get => positions.Length; set { var p = positions; Array.Resize(ref p, Math.Max(0, value)); positions = p; } }
         public void SetVertexCount(int count) => positionCount = count;
         public void SetPosition(int index, Vector3 position) => positions[index] = position;

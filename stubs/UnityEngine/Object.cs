@@ -15,7 +15,6 @@ namespace UnityEngine
 
         internal virtual Object NameOwner => this;
         public string name { get => NameOwner.m_name; set => NameOwner.m_name = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public override bool Equals(object o) => o is Object u ? this == u : o is null && destroyed;
         public override int GetHashCode() => id;
@@ -73,7 +72,6 @@ namespace UnityEngine
             get => m_enabled;
             set { if (m_enabled != value) { m_enabled = value; if (this is MonoBehaviour mb) Runtime.EnabledChanged(mb); } }
         }
-        public bool isActiveAndEnabled => m_enabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

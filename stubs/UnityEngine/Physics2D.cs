@@ -78,8 +78,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
-        public Vector2 relativeVelocity { get; internal set; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
     }
@@ -90,9 +88,8 @@ namespace UnityEngine
         const float Skin = 0.01f;
         // Touching pairs of the last step: key from both ids, value (a, b, trigger).
         static readonly Dictionary<long, (Collider2D a, Collider2D b, bool trigger)> contacts = new Dictionary<long, (Collider2D, Collider2D, bool)>();
-        static readonly Dictionary<Rigidbody2D, Vector2> impact = new Dictionary<Rigidbody2D, Vector2>(ReferenceEqualityComparer.Instance);
 
-        internal static void Reset() { contacts.Clear(); impact.Clear(); }
+        internal static void Reset() { contacts.Clear(); }
 
         static bool Touch(Bounds a, Bounds b, float skin) =>
             Mathf.Abs(a.center.x - b.center.x) <= a.extents.x + b.extents.x + skin && Mathf.Abs(a.center.y - b.center.y) <= a.extents.y + b.extents.y + skin;
@@ -104,7 +101,6 @@ namespace UnityEngine
         // One fixed step: bodies fall and move, a solid contact stops the mover, then the messages go out.
         internal static void Step(float dt)
         {
-            impact.Clear();
             var shapes = new List<Shape>();
             var bodies = new List<Rigidbody2D>();
             foreach (var go in Runtime.all)
@@ -166,7 +162,7 @@ namespace UnityEngine
                 t.position = At(lo);
                 hit = true;
             }
-            if (hit) { impact[rb] = v; rb.velocity = Vector2.zero; rb.angularVelocity = 0f; }
+            if (hit) { rb.velocity = Vector2.zero; rb.angularVelocity = 0f; }
         }
 
         static void Contacts(List<Shape> shapes)
@@ -206,11 +202,7 @@ namespace UnityEngine
             if (!self || !self.go.activeInHierarchy) return;
             object arg = other;
             if (!trigger)
-            {
-                var rs = self.attachedRigidbody; var ro = other ? other.attachedRigidbody : null;
-                Vector2 V(Rigidbody2D r) => r == null ? Vector2.zero : impact.TryGetValue(r, out var v) ? v : r.velocity;
-                arg = new Collision2D { collider = other, rigidbody = ro, relativeVelocity = V(ro) - V(rs) };
-            }
+                arg = new Collision2D { collider = other };
             var targets = new List<GameObject> { self.go };
             var body = self.attachedRigidbody;
             if (body != null && body.go != self.go) targets.Add(body.go);

@@ -16,8 +16,6 @@ namespace UnityEngine
         sealed class Store
         {
             public Dictionary<string, int> ints = new Dictionary<string, int>();
-            public Dictionary<string, float> floats = new Dictionary<string, float>();
-            public Dictionary<string, string> strings = new Dictionary<string, string>();
         }
         static readonly JsonSerializerOptions opts = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
         static Store store;
@@ -30,18 +28,12 @@ namespace UnityEngine
             try { store = File.Exists(file) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(file), opts) : null; } catch (Exception) { store = null; }
             store = store ?? new Store();
         }
-        public static void Save() => File.WriteAllText(file ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonSerializer.Serialize(S, opts));
-        static void Remove(string key) { S.ints.Remove(key); S.floats.Remove(key); S.strings.Remove(key); }
+        static void Save() => File.WriteAllText(file ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonSerializer.Serialize(S, opts));
 
         public static int GetInt(string key, int defaultValue = 0) => S.ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => S.floats.TryGetValue(key, out var v) ? v : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => S.strings.TryGetValue(key, out var v) ? v : defaultValue;
-        public static void SetInt(string key, int value) { Remove(key); S.ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Remove(key); S.floats[key] = value; Save(); }
-        public static void SetString(string key, string value) { Remove(key); S.strings[key] = value; Save(); }
-        public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
-        public static void DeleteKey(string key) { Remove(key); Save(); }
-        public static void DeleteAll() { store = new Store(); Save(); }
+        public static void SetInt(string key, int value) { S.ints[key] = value; Save(); }
+        public static bool HasKey(string key) => S.ints.ContainsKey(key);
+        public static void DeleteKey(string key) { S.ints.Remove(key); Save(); }
     }
 
     // Unity's JsonUtility writes and reads the serialized fields only, never properties.
@@ -62,18 +54,7 @@ namespace UnityEngine
         }
 
         public static string ToJson(object obj, bool prettyPrint = false) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : opts);
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-        public static object FromJson(string json, Type type) => string.IsNullOrEmpty(json) ? null : JsonSerializer.Deserialize(json, type, opts);
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            var fresh = FromJson(json, objectToOverwrite.GetType());
-            using (var doc = JsonDocument.Parse(json))
-                foreach (var p in doc.RootElement.EnumerateObject())
-                {
-                    var f = objectToOverwrite.GetType().GetField(p.Name, BindingFlags.Instance | BindingFlags.Public);
-                    if (f != null && !f.IsInitOnly) f.SetValue(objectToOverwrite, f.GetValue(fresh));
-                }
-        }
+        public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json, opts);
     }
 
     // Reads Resources/ beside the program: Load<Sprite>("Balls/03") finds Resources/Balls/03.* and names the Sprite "03".

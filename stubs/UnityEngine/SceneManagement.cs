@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
     {
         public int buildIndex { get; internal set; }
         public string name { get; internal set; }
-        public bool IsValid() => buildIndex >= 0;
     }
 
     // LoadScene happens at the start of the next frame (EngineHost.Frame).

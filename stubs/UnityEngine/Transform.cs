@@ -88,10 +88,7 @@ namespace UnityEngine
             get => Mathf.Repeat(m_angle + (m_parent == null ? 0f : m_parent.WorldAngle), 360f);
             set => m_angle = Mathf.Repeat(value - (m_parent == null ? 0f : m_parent.WorldAngle), 360f);
         }
-        public Vector3 localEulerAngles { get => new Vector3(0f, 0f, m_angle); set => m_angle = Mathf.Repeat(value.z, 360f); }
         public Vector3 eulerAngles { get => new Vector3(0f, 0f, WorldAngle); set => WorldAngle = value.z; }
-        public Quaternion localRotation { get => Quaternion.Euler(0f, 0f, m_angle); set => m_angle = Mathf.Repeat(value.eulerAngles.z, 360f); }
-        public Quaternion rotation { get => Quaternion.Euler(0f, 0f, WorldAngle); set => WorldAngle = value.eulerAngles.z; }
 
         public void Rotate(Vector3 eulers) => m_angle = Mathf.Repeat(m_angle + eulers.z, 360f);
         public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle));
