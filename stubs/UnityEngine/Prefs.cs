@@ -28,7 +28,7 @@ namespace UnityEngine
             try { store = File.Exists(file) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(file), opts) : null; } catch (Exception) { store = null; }
             store = store ?? new Store();
         }
-        static void Save() => File.WriteAllText(file ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonSerializer.Serialize(S, opts));
+        static void Save() => File.WriteAllText(file, JsonSerializer.Serialize(S, opts));
 
         public static int GetInt(string key, int defaultValue = 0) => S.ints.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetInt(string key, int value) { S.ints[key] = value; Save(); }
