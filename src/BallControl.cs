@@ -223,9 +223,7 @@ public class BallControl : MonoBehaviour
         {
             coll.GetComponent<StarControl>().taken = true;
             coll.GetComponent<MovingPlatform>().rotationSpeed = 300f;
-            // The target is built from the world y but applied as a local y. The two match only
-            // when the star's parent sits at y = 0.
-            coll.transform.DOLocalMoveY(coll.transform.position.y + 1.5f, 1f).SetEase(Ease.OutBack);
+            coll.transform.DOLocalMoveY(coll.transform.localPosition.y + 1.5f, 1f).SetEase(Ease.OutBack);
             coll.GetComponent<SpriteRenderer>().DOFade(0f, .5f).SetDelay(.5f);
         }
     }

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Threading.Tasks;
 using Firebase;
+using Firebase.Extensions;
 
 [RequireComponent (typeof(RemoteConfig))]
 public class FirebaseController : Singleton<FirebaseController>
@@ -26,7 +27,7 @@ public class FirebaseController : Singleton<FirebaseController>
 	  void InitializeFirebase ()
 	{
 
-		FirebaseApp.CheckAndFixDependenciesAsync ().ContinueWith ((Task<DependencyStatus> task) => {
+		FirebaseApp.CheckAndFixDependenciesAsync ().ContinueWithOnMainThread ((Task<DependencyStatus> task) => {
 			dependencyStatus = task.Result;
 			if (dependencyStatus == DependencyStatus.Available) {
 

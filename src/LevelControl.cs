@@ -121,7 +121,8 @@ public class LevelControl : MonoBehaviour {
             {
                 if (j != null)
                 {
-                    // A tracked object counts as settled when grounded or moving slower than 0.25.
+                    // A tracked object counts as settled when grounded or moving slower than 0.25; a
+                    // missing or destroyed one counts as settled too.
                     if (j.CompareTag("Ball"))
                         if (j.GetComponent<BallControl>().Grounded == true || j.GetComponent<BallControl>().rb.velocity.magnitude < 0.25f)
                         {
@@ -139,6 +140,8 @@ public class LevelControl : MonoBehaviour {
                         }
 
                 }
+                else
+                    tempInt++;
             }
 
             if (tempInt == ObjectsToTrack.Count)

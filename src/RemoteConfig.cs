@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Firebase.RemoteConfig;
+using Firebase.Extensions;
 
 public class RemoteConfig : MonoBehaviour
 {
@@ -47,7 +48,7 @@ public class RemoteConfig : MonoBehaviour
 	public Task FetchDataAsync ()
 	{
 		Task fetchTask = FirebaseRemoteConfig.FetchAsync (DataFetchTimeSpan);
-		return fetchTask.ContinueWith (FetchComplete);
+		return fetchTask.ContinueWithOnMainThread (FetchComplete);
 	}
 
 	/// <summary>

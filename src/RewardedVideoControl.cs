@@ -124,7 +124,7 @@ public class RewardedVideoControl : MonoBehaviour {
             PlayerPrefs.SetInt("Coin",PlayerPrefs.GetInt("Coin") + 150);
             levelCompletePanel.GetComponent<LevelCompletePanelControl>().EnableGiftGivingPanel();
         }
-        else if (type == 2)
+        else
         {
             ScratchCardPanel.SetActive(true);
         }

@@ -25,7 +25,7 @@ public class StarObjectControl : MonoBehaviour
         {
             coll.GetComponent<StarControl>().taken = true;
             coll.GetComponent<MovingPlatform>().rotationSpeed = 300;
-            coll.transform.DOLocalMoveY(coll.transform.position.y + 1.5f, 1f).SetEase(Ease.OutBack);
+            coll.transform.DOLocalMoveY(coll.transform.localPosition.y + 1.5f, 1f).SetEase(Ease.OutBack);
 
             // The next-level check waits for the fade: 0.5 s delay plus 0.5 s fade, about one
             // second after pickup.

@@ -109,9 +109,9 @@ public class StarPanelActivity : MonoBehaviour
     public void GiveRestOfTheStars(int numberOfStar)
     {
         float extraDuration = 0.3f;
-        // For 1 earned star: (3 - 1) * 0.3 + 0.4 = 1.0s. This is less than the last added star's
-        // 0.6s delay plus 0.25s scale, so the callback can run before that scale ends.
-        float totalTime = (3 - numberOfStar) * extraDuration + 0.4f;
+        // The last star (index 2) waits 2 * 0.3 = 0.6s and scales until 0.85s, so the callback
+        // waits (3 - 1) * 0.3 + 0.4 = 1.0s whatever was earned.
+        float totalTime = (3 - 1) * extraDuration + 0.4f;
 
         for (int i = numberOfStar; i < 3; i++)
         {

@@ -47,12 +47,12 @@ public class TenjinController : Singleton<TenjinController>
     }
 
     /// <summary>
-    /// Connects again on every resume; pausing does nothing.
+    /// Connects again on every resume once the SDK has started; pausing does nothing.
     /// </summary>
     void OnApplicationPause(bool pauseStatus)
-    { // if pause event is true return
+    { // if pause event is true, or consent has not started the SDK yet, return
 
-        if (pauseStatus)
+        if (pauseStatus || !isSDKInitialized)
         {
             return;
         }

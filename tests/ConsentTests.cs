@@ -66,6 +66,8 @@ public class ConsentTests
     {
         var g = Consent(true);
         Assert.True(g.consentWindow.activeSelf);
+        EngineHost.Pause(true);
+        EngineHost.Pause(false);
         Assert.False(PlayerPrefs.HasKey("isGDPRVerified") || Logged(Tenjin));
         Assert.True(EngineHost.Click("GiveConsentButton"));
         Assert.False(g.consentWindow.activeSelf);

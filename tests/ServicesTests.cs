@@ -10,10 +10,24 @@ public class ServicesTests
     [Fact]
     public void RemoteConfigSetsTheInterstitialDelay()
     {
-        StartGame("{\"int_ad_delay\": 30}");
-        EngineHost.RunSeconds(1.2f);
-        Assert.Equal(30, AdController.Instance.IntrestitialDelay);
-        Assert.True(FirebaseController.remoteConfig.isSeviceReady);
+        int main = Environment.CurrentManagedThreadId, initialized = 0, ready = 0;
+        Action onInitialized = () => initialized = Environment.CurrentManagedThreadId, onReady = () => ready = Environment.CurrentManagedThreadId;
+        FirebaseController.OnFirebaseInitialized += onInitialized;
+        FirebaseController.OnFirebaseRemoteConfigServiceReady += onReady;
+        try
+        {
+            StartGame("{\"int_ad_delay\": 30}");
+            EngineHost.RunSeconds(1.2f);
+            Assert.Equal(30, AdController.Instance.IntrestitialDelay);
+            Assert.True(FirebaseController.remoteConfig.isSeviceReady);
+            // Both events reach the game on the main thread, during a frame.
+            Assert.Equal(new[] { main, main }, new[] { initialized, ready });
+        }
+        finally
+        {
+            FirebaseController.OnFirebaseInitialized -= onInitialized;
+            FirebaseController.OnFirebaseRemoteConfigServiceReady -= onReady;
+        }
     }
 
     [Fact]

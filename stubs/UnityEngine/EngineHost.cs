@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using System.Text;
 using System.Threading.Tasks;
 using UnityEngine.SceneManagement;
@@ -115,12 +114,11 @@ namespace UnityEngine
         }
     }
 
-    // Script code runs as tasks of this scheduler: continuations made by scripts queue here and run on a later frame.
+    // The main thread's scheduler: tasks queued here (Firebase's ContinueWithOnMainThread) run on a later frame.
     internal sealed class MainScheduler : TaskScheduler
     {
-        internal Task inline;
         protected override void QueueTask(Task task) { lock (Runtime.queue) Runtime.queue.Add(task); }
-        protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) => task == inline && TryExecuteTask(task);
+        protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) => false;
         protected override IEnumerable<Task> GetScheduledTasks() { lock (Runtime.queue) return Runtime.queue.OfType<Task>().ToArray(); }
         internal void Execute(Task task)
         {
@@ -144,7 +142,7 @@ namespace UnityEngine
         static long invokeSeq;
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<object> queue = new List<object>();
-        static readonly MainScheduler scheduler = new MainScheduler();
+        internal static readonly MainScheduler scheduler = new MainScheduler();
         internal static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         internal static int activeScene = -1, pendingScene = -1;
         internal static int memorySize = 4096;
@@ -161,15 +159,8 @@ namespace UnityEngine
             Time.now = Time.unscaledNow = 0; Time.dt = Time.udt = 0; Time.frameCount = 0; Time.timeScale = 1f; Time.fixedDeltaTime = EngineHost.FrameSeconds;
         }
 
-        // Runs body as a task of the main scheduler, so TaskScheduler.Current is the engine's during script code.
-        internal static void Main(Action body)
-        {
-            if (TaskScheduler.Current == scheduler) { body(); return; }
-            var t = new Task(body);
-            scheduler.inline = t;
-            try { t.RunSynchronously(scheduler); } finally { scheduler.inline = null; }
-            if (t.IsFaulted) ExceptionDispatchInfo.Capture(t.Exception.InnerException).Throw();
-        }
+        // Runs body on the calling (main) thread; as in Unity, a plain ContinueWith made there runs on the thread pool.
+        internal static void Main(Action body) => body();
 
         internal static void Error(Exception e, string where)
         {
