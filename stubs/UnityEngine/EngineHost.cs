@@ -25,7 +25,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            Runtime.Main(() => Runtime.DestroyMany(Runtime.rootTransforms.ConvertAll(t => t.go)));
+            Runtime.DestroyMany(Runtime.rootTransforms.ConvertAll(t => t.go));
             Runtime.Clear();
             Input.pointer = Vector3.zero; Input.hostDown = Input.held = Input.down = Input.up = false;
             Screen.SetResolution(1080, 1920, true);
@@ -44,8 +44,8 @@ namespace UnityEngine
 
         public static void RunNextFrame(Action action) { lock (Runtime.queue) Runtime.queue.Add(action); }
         public static void RegisterScene(string name, Action build) => Runtime.scenes.Add((name, build));
-        public static void LoadFirstScene() => Runtime.Main(() => Runtime.LoadSceneNow(0));
-        public static void Frame() => Runtime.Main(Runtime.FrameBody);
+        public static void LoadFirstScene() => Runtime.LoadSceneNow(0);
+        public static void Frame() => Runtime.FrameBody();
         public static void RunFrames(int n) { for (int i = 0; i < n; i++) Frame(); }
         public static void RunSeconds(float seconds) => RunFrames((int)Math.Ceiling(seconds / (double)FrameSeconds - 1e-3));
 
@@ -69,11 +69,11 @@ namespace UnityEngine
         public static void SetDevice(int systemMemorySize, bool supportsImageEffects) { Runtime.memorySize = systemMemorySize; Runtime.imageEffects = supportsImageEffects; }
 
         // Sends OnApplicationPause(paused) to the scripts of active objects.
-        public static void Pause(bool paused) => Runtime.Main(() =>
+        public static void Pause(bool paused)
         {
             foreach (var mb in Runtime.behaviours.ToArray())
                 if (mb.awoken && !mb.destroyed && mb.go.activeInHierarchy) Runtime.Call(mb, "OnApplicationPause", paused);
-        });
+        }
 
         public static bool Click(string name)
         {
@@ -86,7 +86,7 @@ namespace UnityEngine
                 return false;
             });
             if (found == null) return false;
-            Runtime.Main(() => Runtime.Guard(() => found.onClick.Invoke(), name + ".onClick"));
+            Runtime.Guard(() => found.onClick.Invoke(), name + ".onClick");
             return true;
         }
 
@@ -158,9 +158,6 @@ namespace UnityEngine
             building = false; activeScene = pendingScene = -1; fixedAccum = 0;
             Time.now = Time.unscaledNow = 0; Time.dt = Time.udt = 0; Time.frameCount = 0; Time.timeScale = 1f; Time.fixedDeltaTime = EngineHost.FrameSeconds;
         }
-
-        // Runs body on the calling (main) thread; as in Unity, a plain ContinueWith made there runs on the thread pool.
-        internal static void Main(Action body) => body();
 
         internal static void Error(Exception e, string where)
         {
