@@ -116,8 +116,8 @@ public class AdController : Singleton<AdController>
 	{
 		// A missing key or a stored 0 gives false and takes the non-personalized path in
 		// InitMopub. Any nonzero value gives true.
-		bool isAgeRestrictedUser = PlayerPrefs.GetInt("isPersonalizedContentallowed", 0) == 0 ? false : true;
-		InitMopub(isAgeRestrictedUser);
+		bool isPersonalizedContentAllowed = PlayerPrefs.GetInt("isPersonalizedContentallowed", 0) == 0 ? false : true;
+		InitMopub(isPersonalizedContentAllowed);
 	}
 
 	void OnGDPRVerifiedEvent(bool status)

@@ -83,16 +83,16 @@ public class BallControl : MonoBehaviour
             // Only the top-right screen corner is read; mirroring its x gives the left limit,
             // which assumes the camera is centred at x = 0. The 0.225 inset keeps the ball inside
             // the edge.
-            Vector3 leftCornerPoint = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0)) - new Vector3(0.225f, 0.1f, 0f);
+            Vector3 topRightCorner = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0)) - new Vector3(0.225f, 0.1f, 0f);
 
-            if (newPosition > leftCornerPoint.x)
+            if (newPosition > topRightCorner.x)
             {
-                newPosition = leftCornerPoint.x;
+                newPosition = topRightCorner.x;
             }
 
-            if (newPosition < -leftCornerPoint.x)
+            if (newPosition < -topRightCorner.x)
             {
-                newPosition = -leftCornerPoint.x;
+                newPosition = -topRightCorner.x;
             }
 
             transform.position = new Vector3(newPosition, transform.position.y, 0f);

@@ -48,19 +48,19 @@ public class GenerateLiquid : MonoBehaviour
     /// </summary>
     public void DetectOldAndAndroidDevice()
     {
-        var Camera = GameObject.FindWithTag("LiquidCamera");
+        var liquidCamera = GameObject.FindWithTag("LiquidCamera");
       
 
         if(SystemInfo.systemMemorySize > 3000)
         {
-            Camera.GetComponent<BlurController>().iterations = 3;
+            liquidCamera.GetComponent<BlurController>().iterations = 3;
             NumberOfLiquid = 25;
             liquidSize = 0.2f;
         }
 
         else
         {
-            Camera.GetComponent<BlurController>().iterations = 5;
+            liquidCamera.GetComponent<BlurController>().iterations = 5;
             NumberOfLiquid = 12;
             liquidSize = 0.275f;
         }

@@ -47,18 +47,18 @@ public class LevelControl : MonoBehaviour {
         {
             // An absent key reads as 0. The value read is used now, then the stored value advances
             // 0→1→2→0. For example, a stored 2 gives FaceType 2 and saves 0.
-            int tempType = PlayerPrefs.GetInt("BossGlassType");
-            FaceType = tempType;
+            int bossGlassType = PlayerPrefs.GetInt("BossGlassType");
+            FaceType = bossGlassType;
 
-            if ((tempType + 1) > 2)
+            if ((bossGlassType + 1) > 2)
             {
-                tempType = 0;
+                bossGlassType = 0;
             }
             else
             {
-                tempType += 1;
+                bossGlassType += 1;
             }
-            PlayerPrefs.SetInt("BossGlassType", tempType);  
+            PlayerPrefs.SetInt("BossGlassType", bossGlassType);  
         }
 
         if (FaceGlassActivated == true)
@@ -92,9 +92,9 @@ public class LevelControl : MonoBehaviour {
         if (checkForSpecialGameOver)
         {
             ObjectsToTrack.Add(GameObject.FindGameObjectWithTag("Ball"));
-            GameObject[] tempGO = GameObject.FindGameObjectsWithTag("MoveObject");
-            foreach (GameObject i in tempGO)
-                ObjectsToTrack.Add(i);
+            GameObject[] moveObjects = GameObject.FindGameObjectsWithTag("MoveObject");
+            foreach (GameObject moveObject in moveObjects)
+                ObjectsToTrack.Add(moveObject);
         }
     }
 
@@ -115,36 +115,36 @@ public class LevelControl : MonoBehaviour {
 
         if (checkForSpecialGameOver == true && numberOfBall == ballDropped && GameManager.Instance.LevelOver == false)
         {
-            int tempInt = 0;
+            int settledCount = 0;
 
-            foreach (GameObject j in ObjectsToTrack)
+            foreach (GameObject trackedObject in ObjectsToTrack)
             {
-                if (j != null)
+                if (trackedObject != null)
                 {
                     // A tracked object counts as settled when grounded or moving slower than 0.25; a
                     // missing or destroyed one counts as settled too.
-                    if (j.CompareTag("Ball"))
-                        if (j.GetComponent<BallControl>().Grounded == true || j.GetComponent<BallControl>().rb.velocity.magnitude < 0.25f)
+                    if (trackedObject.CompareTag("Ball"))
+                        if (trackedObject.GetComponent<BallControl>().Grounded == true || trackedObject.GetComponent<BallControl>().rb.velocity.magnitude < 0.25f)
                         {
-                            tempInt++;
+                            settledCount++;
                         }
-                    if (j.CompareTag("MoveObject"))
-                        if (j.GetComponent<MoveableObjectControl>().Grounded == true || j.GetComponent<MoveableObjectControl>().rb.velocity.magnitude < 0.25f)
+                    if (trackedObject.CompareTag("MoveObject"))
+                        if (trackedObject.GetComponent<MoveableObjectControl>().Grounded == true || trackedObject.GetComponent<MoveableObjectControl>().rb.velocity.magnitude < 0.25f)
                         {
-                            tempInt++;
+                            settledCount++;
                         }
-                    if (j.CompareTag("Platform"))
-                        if (j.GetComponent<MoveableObjectControl>().Grounded == true || j.GetComponent<MoveableObjectControl>().rb.velocity.magnitude < 0.25f)
+                    if (trackedObject.CompareTag("Platform"))
+                        if (trackedObject.GetComponent<MoveableObjectControl>().Grounded == true || trackedObject.GetComponent<MoveableObjectControl>().rb.velocity.magnitude < 0.25f)
                         {
-                            tempInt++;
+                            settledCount++;
                         }
 
                 }
                 else
-                    tempInt++;
+                    settledCount++;
             }
 
-            if (tempInt == ObjectsToTrack.Count)
+            if (settledCount == ObjectsToTrack.Count)
             {
                 staticTimer += Time.deltaTime;
                 // Every tracked object must stay settled for a full second. Any movement resets

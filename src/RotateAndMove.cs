@@ -97,12 +97,12 @@ public class RotateAndMove : MonoBehaviour
                 if (CanMove)
                 {
 
-                    float diffx1 = Camera.main.ScreenToWorldPoint(mousePos).x;
-                    float diffx2 = Camera.main.ScreenToWorldPoint(_mouseReference).x;
-                    float diffx = diffx2 - diffx1;
+                    float pointerX = Camera.main.ScreenToWorldPoint(mousePos).x;
+                    float referenceX = Camera.main.ScreenToWorldPoint(_mouseReference).x;
+                    float dragX = referenceX - pointerX;
                     // The piece moves 1.5 times the world-space drag, in the same direction as the
                     // finger.
-                    float x = transform.position.x - (1.5f * diffx);
+                    float x = transform.position.x - (1.5f * dragX);
                     // The top-right screen corner in world space, minus a small margin. The
                     // unbounded clamp mirrors its x around 0.
                     Vector3 ScreenRange = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0))-new Vector3(0.225f,0.1f,0);
@@ -138,7 +138,7 @@ public class RotateAndMove : MonoBehaviour
             }
         }
     }
-    void OnApplicationPause(bool pouse)
+    void OnApplicationPause(bool pauseStatus)
     {
 
 

@@ -176,35 +176,35 @@ public class ScratchCardPanelControl : MonoBehaviour
 
 		ScratchSurface.SetActive(false);
 
-		GameObject giftControl1 = ScratchCard.transform.GetChild(firstPlace).gameObject;
+		GameObject firstGift = ScratchCard.transform.GetChild(firstPlace).gameObject;
 		// Only the two matching cards chosen in AssignPrize get animated.
-		GameObject giftControl2 = ScratchCard.transform.GetChild(secondPlace).gameObject;
+		GameObject secondGift = ScratchCard.transform.GetChild(secondPlace).gameObject;
 
 		Sequence jellyEffect = DOTween.Sequence();
-		jellyEffect.Append(giftControl1.transform.DORotate(new Vector3(0, 0, 10), 0.15f));
-		jellyEffect.Append(giftControl1.transform.DORotate(new Vector3(0, 0, -10), 0.15f));
-		jellyEffect.Append(giftControl1.transform.DORotate(new Vector3(0, 0, 10), 0.15f));
-		jellyEffect.Append(giftControl1.transform.DORotate(new Vector3(0, 0, -10), 0.15f));
-		jellyEffect.Append(giftControl1.transform.DORotate(new Vector3(0, 0, 0), 0.15f));
+		jellyEffect.Append(firstGift.transform.DORotate(new Vector3(0, 0, 10), 0.15f));
+		jellyEffect.Append(firstGift.transform.DORotate(new Vector3(0, 0, -10), 0.15f));
+		jellyEffect.Append(firstGift.transform.DORotate(new Vector3(0, 0, 10), 0.15f));
+		jellyEffect.Append(firstGift.transform.DORotate(new Vector3(0, 0, -10), 0.15f));
+		jellyEffect.Append(firstGift.transform.DORotate(new Vector3(0, 0, 0), 0.15f));
 
 		Sequence jellyScaleEffect = DOTween.Sequence();
 		jellyScaleEffect.PrependInterval(0.25f);
-		jellyScaleEffect.Append(giftControl1.transform.DOScale(1.1f * new Vector3(1, 1, 1), 0.25f));
-		jellyScaleEffect.Append(giftControl1.transform.DOScale(new Vector3(1, 1, 1), 1f));
+		jellyScaleEffect.Append(firstGift.transform.DOScale(1.1f * new Vector3(1, 1, 1), 0.25f));
+		jellyScaleEffect.Append(firstGift.transform.DOScale(new Vector3(1, 1, 1), 1f));
 		// Wobble and scale run together; the whole effect lasts 1.5s (0.25 delay + 0.25 + 1).
 		jellyScaleEffect.Join(jellyEffect);
 
 		jellyEffect = DOTween.Sequence();
-		jellyEffect.Append(giftControl2.transform.DORotate(new Vector3(0, 0, 10), 0.15f));
-		jellyEffect.Append(giftControl2.transform.DORotate(new Vector3(0, 0, -10), 0.15f));
-		jellyEffect.Append(giftControl2.transform.DORotate(new Vector3(0, 0, 10), 0.15f));
-		jellyEffect.Append(giftControl2.transform.DORotate(new Vector3(0, 0, -10), 0.15f));
-		jellyEffect.Append(giftControl2.transform.DORotate(new Vector3(0, 0, 0), 0.15f));
+		jellyEffect.Append(secondGift.transform.DORotate(new Vector3(0, 0, 10), 0.15f));
+		jellyEffect.Append(secondGift.transform.DORotate(new Vector3(0, 0, -10), 0.15f));
+		jellyEffect.Append(secondGift.transform.DORotate(new Vector3(0, 0, 10), 0.15f));
+		jellyEffect.Append(secondGift.transform.DORotate(new Vector3(0, 0, -10), 0.15f));
+		jellyEffect.Append(secondGift.transform.DORotate(new Vector3(0, 0, 0), 0.15f));
 
 		jellyScaleEffect = DOTween.Sequence();
 		jellyScaleEffect.PrependInterval(0.25f);
-		jellyScaleEffect.Append(giftControl2.transform.DOScale(1.1f * new Vector3(1, 1, 1), 0.25f));
-		jellyScaleEffect.Append(giftControl2.transform.DOScale(new Vector3(1, 1, 1), 1f));
+		jellyScaleEffect.Append(secondGift.transform.DOScale(1.1f * new Vector3(1, 1, 1), 0.25f));
+		jellyScaleEffect.Append(secondGift.transform.DOScale(new Vector3(1, 1, 1), 1f));
 		jellyScaleEffect.Join(jellyEffect);
 
 		// Only the second card's sequence triggers the payout; both sequences have the same
@@ -369,13 +369,13 @@ public class ScratchCardPanelControl : MonoBehaviour
 			prizeIndex = 7;
 		}
 
-		int[] x = new int[6];
+		int[] slotFilled = new int[6];
 		// One match is placed in the first three slots and one in the last three, so the two
 		// matches are never in the same slot.
 		firstPlace = UnityEngine.Random.Range(0, 3);
 		secondPlace = UnityEngine.Random.Range(3, 6);
-		x[firstPlace] = 1;
-		x[secondPlace] = 1;
+		slotFilled[firstPlace] = 1;
+		slotFilled[secondPlace] = 1;
 
 		if (prizeIndex != 1 && prizeIndex != 4 && prizeIndex != 7)
 		{
@@ -420,11 +420,11 @@ public class ScratchCardPanelControl : MonoBehaviour
 
 		int j = 0;
 		// Marks each slot as filled; j only moves forward on empty slots, so j ends at 4.
-		for (int i = 0; i < x.Length; i++)
+		for (int i = 0; i < slotFilled.Length; i++)
 		{
-			if (x[i] != 1)
+			if (slotFilled[i] != 1)
 			{
-				x[i] = 1;
+				slotFilled[i] = 1;
 				if (remaining[j] != 1 && remaining[j] != 4 && remaining[j] != 7)
 				{
 					ScratchCard.transform.GetChild(i).GetChild(0).GetComponent<Text>().text = prizeMoney[remaining[j]].ToString();

@@ -24,19 +24,19 @@ public class ScratchTheCard : MonoBehaviour
     void Update()
     {   
      
-        Vector3 vector3 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        Vector3 pointerPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         // isPressed is updated below, so stamping starts one frame after the press.
         if(isPressed)
         {
 
         GameObject maskObject = Instantiate(mask);
-        maskObject.transform.position = new Vector3(vector3.x,vector3.y,mask.transform.position.z);
+        maskObject.transform.position = new Vector3(pointerPosition.x,pointerPosition.y,mask.transform.position.z);
         maskObject.transform.SetParent(transform);
         maskObject.transform.localScale = 3*Vector3.one;   
  
         }
         // Only x and y are tested. This flag follows the pointer whether or not it is pressed.
-        if(coll.bounds.Contains((Vector2)vector3))
+        if(coll.bounds.Contains((Vector2)pointerPosition))
         {
             OverTheCard = true;
 

@@ -79,10 +79,10 @@ public class WineColorButtonControl : MonoBehaviour {
                         transform.parent.GetComponent<GenerateWineButton>().UpdateWineButtons();
                         // Glasses that are already spawned are tagged "WineGlass" and are
                         // refreshed in place, because their colour is not read again on its own.
-                        GameObject[] t = GameObject.FindGameObjectsWithTag("WineGlass");
-                        foreach(GameObject wg in t)
+                        GameObject[] glasses = GameObject.FindGameObjectsWithTag("WineGlass");
+                        foreach (GameObject glass in glasses)
                         {
-                            wg.GetComponent<WineGlassControl>().UpdateWineGlass();
+                            glass.GetComponent<WineGlassControl>().UpdateWineGlass();
                         }
                         // The shared wine material's main and stroke colours are set to the
                         // selected colour, which changes every renderer that uses the material.
@@ -93,10 +93,10 @@ public class WineColorButtonControl : MonoBehaviour {
                     {
                         PlayerPrefs.SetInt("WineGlassColor", wineColorNumber);
                         transform.parent.GetComponent<GenerateWineButton>().UpdateWineButtons();
-                        GameObject[] t = GameObject.FindGameObjectsWithTag("WineGlass");
-                        foreach (GameObject wg in t)
+                        GameObject[] glasses = GameObject.FindGameObjectsWithTag("WineGlass");
+                        foreach (GameObject glass in glasses)
                         {
-                            wg.GetComponent<WineGlassControl>().UpdateWineGlass();
+                            glass.GetComponent<WineGlassControl>().UpdateWineGlass();
                         }
                         ThemeManager.Instance.WineMaterial.color = ThemeManager.Instance.wineColor[PlayerPrefs.GetInt("WineGlassColor")];
                         ThemeManager.Instance.WineMaterial.SetColor("_StrokeColor", ThemeManager.Instance.wineColor[PlayerPrefs.GetInt("WineGlassColor")]);
@@ -117,10 +117,10 @@ public class WineColorButtonControl : MonoBehaviour {
                             PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") - ThemeManager.Instance.WineColorPrice[wineColorNumber]);
                             StorePanel.GetComponent<StorePanelControl>().UpdateCoinButtons();
                             PlayerPrefs.SetInt("WineGlassColor", wineColorNumber);
-                            GameObject[] t = GameObject.FindGameObjectsWithTag("WineGlass");
-                            foreach (GameObject wg in t)
+                            GameObject[] glasses = GameObject.FindGameObjectsWithTag("WineGlass");
+                            foreach (GameObject glass in glasses)
                             {
-                                wg.GetComponent<WineGlassControl>().UpdateWineGlass();
+                                glass.GetComponent<WineGlassControl>().UpdateWineGlass();
                             }
                             ThemeManager.Instance.WineMaterial.color = ThemeManager.Instance.wineColor[PlayerPrefs.GetInt("WineGlassColor")];
                             ThemeManager.Instance.WineMaterial.SetColor("_StrokeColor", ThemeManager.Instance.wineColor[PlayerPrefs.GetInt("WineGlassColor")]);

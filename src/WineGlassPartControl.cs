@@ -22,29 +22,29 @@ public class WineGlassPartControl : MonoBehaviour
         {
             if (Part1)
             {
-                GameObject tmpC;
-                tmpC = Instantiate<GameObject>(Part1);
-                tmpC.transform.position = transform.position;
+                GameObject part;
+                part = Instantiate<GameObject>(Part1);
+                part.transform.position = transform.position;
                 // Horizontal push of 40 to 50 with random sign, upward 40 to 70, spin between -30
                 // and 30.
-                float tmpF = Random.Range(40f, 50f);
+                float xForce = Random.Range(40f, 50f);
                 if(Random.Range(0,2) == 1){
-                    tmpF = -1 * tmpF;
+                    xForce = -1 * xForce;
                 }
-                tmpC.GetComponent<Rigidbody2D>().AddForce(new Vector2(tmpF, Random.Range(40f, 70f)));
-                tmpC.GetComponent<Rigidbody2D>().AddTorque(Random.Range(-30f, 30f));
+                part.GetComponent<Rigidbody2D>().AddForce(new Vector2(xForce, Random.Range(40f, 70f)));
+                part.GetComponent<Rigidbody2D>().AddTorque(Random.Range(-30f, 30f));
             }
             if (Part2)
             {
-                GameObject tmpC;
-                tmpC = Instantiate<GameObject>(Part2);
-                tmpC.transform.position = transform.position;
-                float tmpF = Random.Range(40f, 50f);
+                GameObject part;
+                part = Instantiate<GameObject>(Part2);
+                part.transform.position = transform.position;
+                float xForce = Random.Range(40f, 50f);
                 if(Random.Range(0,2) == 1){
-                    tmpF = -1 * tmpF;
+                    xForce = -1 * xForce;
                 }
-                tmpC.GetComponent<Rigidbody2D>().AddForce(new Vector2(tmpF, Random.Range(40f, 70f)));
-                tmpC.GetComponent<Rigidbody2D>().AddTorque(Random.Range(-30f, 30f));
+                part.GetComponent<Rigidbody2D>().AddForce(new Vector2(xForce, Random.Range(40f, 70f)));
+                part.GetComponent<Rigidbody2D>().AddTorque(Random.Range(-30f, 30f));
                 // The glass is destroyed only when Part2 is assigned.
                 Destroy(gameObject);
             }
