@@ -43,7 +43,7 @@ public class AudioManager : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 	}
 
-	public void TurfOffMusic(bool offOn)
+	public void TurnOffMusic(bool offOn)
 	{
 		if (offOn)
 		{
@@ -55,7 +55,7 @@ public class AudioManager : MonoBehaviour
 		}
 	}
 
-	public void TurfOffSound(bool offOn)
+	public void TurnOffSound(bool offOn)
 	{
 		if (offOn)
 		{

@@ -65,7 +65,7 @@ public class GameCanvasControl : MonoBehaviour
         {
             ShowGamePlayPanel();
             if (SDKManager.Instance)
-                SDKManager.Instance.levelSratEvent(scene.buildIndex);
+                SDKManager.Instance.levelStartEvent(scene.buildIndex);
         }
     }
 

@@ -25,7 +25,7 @@ public class SDKManager : MonoBehaviour
         DontDestroyOnLoad(gameObject);
     }
 
-    public void levelSratEvent(int levelNumber)
+    public void levelStartEvent(int levelNumber)
     {
         // The GameAnalytics progression uses "Level" and the bare number, while Unity Analytics
         // gets the name "Level N".

@@ -117,9 +117,9 @@ public class SettingsPanelControl : MonoBehaviour
             MusicButton.transform.GetChild(0).GetComponent<Image>().DOFade(0.25f, 0);
             if(AudioManager.Instance)
             {
-                // TurfOffMusic gets false when music is switched off here and true when it is
+                // TurnOffMusic gets false when music is switched off here and true when it is
                 // switched on.
-                AudioManager.Instance.TurfOffMusic(false);
+                AudioManager.Instance.TurnOffMusic(false);
             }
         }
         else
@@ -129,7 +129,7 @@ public class SettingsPanelControl : MonoBehaviour
             MusicButton.transform.GetChild(0).GetComponent<Image>().DOFade(1f, 0);
             if (AudioManager.Instance)
             {
-                AudioManager.Instance.TurfOffMusic(true);
+                AudioManager.Instance.TurnOffMusic(true);
             }
         }
         
@@ -170,7 +170,7 @@ public class SettingsPanelControl : MonoBehaviour
             SoundButton.transform.GetChild(0).GetComponent<Image>().DOFade(0.25f, 0);
             if (AudioManager.Instance)
             {
-                AudioManager.Instance.TurfOffSound(false);
+                AudioManager.Instance.TurnOffSound(false);
             }
         }
         else
@@ -180,7 +180,7 @@ public class SettingsPanelControl : MonoBehaviour
             SoundButton.transform.GetChild(0).GetComponent<Image>().DOFade(1f, 0);
             if (AudioManager.Instance)
             {
-                AudioManager.Instance.TurfOffSound(true);
+                AudioManager.Instance.TurnOffSound(true);
             }
         }
 
