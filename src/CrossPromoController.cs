@@ -11,7 +11,7 @@ public class CrossPromoController : Singleton<CrossPromoController>
 	/// </summary>
 	void Start ()
 	{
-		if ((float)Screen.height / (float)Screen.width <= 1.5f) {
+		if ((float)Screen.height / Screen.width <= 1.5f) {
 			isTabletDevice = true;
 		}
 	}

@@ -41,7 +41,7 @@ public class DeviceSupportControl : MonoBehaviour
 
         // A height-to-width ratio above 1.9 counts as tall. For example, 2340 by 1080 gives 2.17,
         // while 1920 by 1080 gives 1.78.
-        if (((float)Screen.height / (float)Screen.width) > 1.9f)
+        if (((float)Screen.height / Screen.width) > 1.9f)
         {
             LongDevice = true;
         }

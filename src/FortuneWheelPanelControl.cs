@@ -29,9 +29,6 @@ public class FortuneWheelPanelControl : MonoBehaviour {
 	public Sprite NormalTick;
     public Sprite VIPTick;
 
-	public FortuneWheelPanelControl () {
-	}
-
 	private void OnEnable () {
 		Instance = this;
 		if (VIPSPIN) {
@@ -323,7 +320,7 @@ public class FortuneWheelPanelControl : MonoBehaviour {
 		// Six coins burst from the popup, pause for 0.1–0.6 s each so they leave one by one, then
 		// fly to the coin counter.
 		for (int i = 0; i < 6; i++) {
-			Image newCoin = Instantiate (Coin) as Image;
+			Image newCoin = Instantiate (Coin);
 			newCoin.transform.SetParent (transform);
 			newCoin.transform.position = GiftPanel.transform.position;
 

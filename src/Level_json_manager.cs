@@ -143,7 +143,7 @@ public class Level_json_manager : MonoBehaviour
         {
             // Level numbers are 1-based. A value of 0 or above the array length throws
             // IndexOutOfRangeException.
-            return int.Parse(mainObject.Level_Info[levelNumber - 1].Level_Progress_Status.ToString());
+            return mainObject.Level_Info[levelNumber - 1].Level_Progress_Status;
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ public class Level_json_manager : MonoBehaviour
 
         public int GetLevelStarTaken(int levelNumber)
         {
-            return int.Parse(mainObject.Level_Info[levelNumber - 1].Level_Star_Number.ToString());
+            return mainObject.Level_Info[levelNumber - 1].Level_Star_Number;
         }
 
         public void SetLevelStarTaken(int levelNumber, int numberOfStar)
